@@ -6,7 +6,7 @@ public class PushBox : MonoBehaviour
 {
     [SerializeField] TileColor pushColor;
     /// <summary>
-    /// Once dropped, the box never moves again; nothing here clears this flag.
+    /// Once dropped, the box does not move again until TileTag.ResetMovable clears this flag.
     /// </summary>
     bool dropped;
     public TileColor PushColor
@@ -32,6 +32,11 @@ public class PushBox : MonoBehaviour
                 });
             }
         }
+    }
+
+    public void ResetDropped()
+    {
+        dropped = false;
     }
 
     void Drop()

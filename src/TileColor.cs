@@ -1,0 +1,5 @@
+public enum TileColor
+{
+    BLACK,
+    WHITE
+}
