@@ -47,12 +47,18 @@ public abstract class Character : MonoBehaviour
         GameManager.AddCharacter(this);
     }
 
+    private void OnDisable()
+    {
+        GameManager.playerCharacters.Remove(this);
+    }
+
     public bool AtEnd
     {
         get
         {
             return atEnd;
         }
+        set { atEnd = value; }
     }
 
     private bool atEnd;

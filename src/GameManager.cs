@@ -28,6 +28,7 @@ public static class GameManager
 
    public static void Respawn(Character character)
    {
+       character.AtEnd = false;
        // One chain runs per spawn tile not of the character's color: it rises 5 units, jumps above
        // the spawn, drops over one second, then calls SpawnedPlayer.
        foreach (var tag in spawn)
