@@ -106,7 +106,7 @@ public class JobTests
     public void CannonBallKillsACharacterAndBallsThatMissAreGone()
     {
         // White steps into the line of fire at 6,0,-3; a ball sends it back to its spawn.
-        Assert.Contains("White 1,0,-2 moves", Game("D", "D", "D", "D", "S"));
+        Assert.Contains("White 1,0,-2 moves", Game("D", "D", "D", "D", "S", "wait:3"));
         Play("wait:12");
         Assert.InRange(Object.FindObjectsOfType<CannonBall>().Length, 1, 3);
     }
