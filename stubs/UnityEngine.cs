@@ -219,7 +219,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, time;
+        public static float deltaTime;
     }
 
     public static class Random
