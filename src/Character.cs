@@ -93,7 +93,7 @@ public abstract class Character : MonoBehaviour
                     // A character may only step onto tiles not of its own color.
                     if (tileTag.TileColor != characterColor)
                     {
-                        if (!tileTag.requiresTwo)
+                        if (!tileTag.requiresTwo && !tileTag.isIce)
                         {
                             isMoving = true;
                             transform.DOMove(transform.position + dir, 0.5f).SetEase(Ease.Linear).OnComplete(() =>

@@ -29,6 +29,8 @@ public static class GameManager
    public static void Respawn(Character character)
    {
        character.AtEnd = false;
+       // Stops a chain already running, which would land the character while this one lifts it.
+       character.transform.DOKill();
        // One chain runs per spawn tile not of the character's color: it rises 5 units, jumps above
        // the spawn, drops over one second, then calls SpawnedPlayer.
        foreach (var tag in spawn)

@@ -8,7 +8,8 @@ public class Stage : MonoBehaviour
     Vector3[] startPosition;
 
     /// <summary>
-    /// Records start positions; it must run before ResetStage, which reads them by index.
+    /// Records start positions, which ResetStage reads by index; until it runs, ResetStage leaves
+    /// the objects where they are.
     /// </summary>
     public void SetReset()
     {
@@ -53,7 +54,7 @@ public class Stage : MonoBehaviour
          
         
         
-         if (objects.Length !=0)
+         if (objects.Length !=0 && startPosition != null)
          {
              for (int i = 0; i < objects.Length; i++)
              {

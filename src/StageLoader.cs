@@ -90,9 +90,12 @@ public class StageLoader : MonoBehaviour
        
         // Cleared before the next stage's spawn tiles register.
         GameManager.spawn = new List<TileTag>();
+        var clearedStage = stages[stageLevel];
         stages[stageLevel].DOMove(stages[stageLevel].position + Vector3.down * 50, 1).OnComplete(() =>
         {
-            stages[stageLevel].gameObject.SetActive(false);
+            clearedStage.gameObject.SetActive(false);
+            // Back in its place while hidden, so a restarted game raises it into place again.
+            clearedStage.position += Vector3.up * 50;
         });
         yield return new WaitForSeconds(1);
 

@@ -61,6 +61,11 @@ public class JobTests
     public void CharactersStepOntoTheOtherColourAndIceCarriesTwoCells()
     {
         Assert.Contains("Black 1,0,-1 moves, White 3,0,-2 moves", Game("RightArrow D"));
+        // Two thirds of a second into the slide, White is still moving.
+        Game();
+        Input.Press("D");
+        for (var i = 0; i < 20; i++) Engine.Frame();
+        Assert.True(Object.FindObjectsOfType<White>()[0].isMoving);
     }
 
     [Fact]
@@ -126,6 +131,12 @@ public class JobTests
         Assert.Contains("Black 0,0,-1 moves, White 1,0,-2 moves, lock 3,0,-1, box 4,0,-1", Play("R"));
         Assert.True(Object.FindObjectsOfType<Key>()[0].GetComponent<Renderer>().enabled);
         Assert.Contains("box 5,-1,-1", Play(moves));
+        // R while White falls off the ice: White lands on its spawn and can move.
+        Game();
+        Input.Press("A");
+        for (var i = 0; i < 45; i++) Engine.Frame();
+        Input.Press("R");
+        Assert.Contains("White 1,0,-2 moves", Play("wait:1"));
     }
 
     [Fact]
@@ -145,6 +156,7 @@ public class JobTests
         Game(StageOne.Concat(StageTwo).ToArray());
         Assert.Contains("stage 1, Black 0,0,-1 moves, White 1,0,-2 moves", Play("click:Restart"));
         Assert.DoesNotContain("stage clear", Host.Status());
+        Assert.Contains("stage 2, Black 0,0,-1 moves, White 0,0,-2 moves", Play(StageOne));
         Game(StageOne.Concat(StageTwo).ToArray());
         Assert.StartsWith("scene 0", Play("click:Main Menu"));
         Game(StageOne.Concat(StageTwo).ToArray());
