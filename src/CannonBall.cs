@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[RequireComponent(typeof(SphereCollider),(typeof(Rigidbody)))]
+[RequireComponent(typeof(SphereCollider), typeof(Rigidbody))]
 public class CannonBall : MonoBehaviour
 {
    public float ballspeed = 5;

@@ -84,7 +84,7 @@ public abstract class Character : MonoBehaviour
         if (overlapBox.Length != 0)
         {
             // One collider means a bare tile with nothing on it.
-            if (overlapBox.Length == 1) //if the collider amount is 1
+            if (overlapBox.Length == 1)
             {
                 overlapBox[0].TryGetComponent<TileTag>(out TileTag tileTag);
                 if (tileTag != null)
@@ -294,9 +294,6 @@ public abstract class Character : MonoBehaviour
     {
         anim.Play(clip, animationLayer, 0f);
 
-        // The rotation is identity, so the character faces exactly along dir.
-        var animDir = Quaternion.Euler(new Vector3(0, 0, 0)) * dir;
-
-        transform.rotation = Quaternion.LookRotation(animDir);
+        transform.rotation = Quaternion.LookRotation(dir);
     }
 }

@@ -27,7 +27,7 @@ public class StageLoader : MonoBehaviour
     public System.Collections.IEnumerator StartGame()
     {
         // The flag is parked 10 units up until a stage is cleared.
-        stageClearFlag.transform.position = Vector3.up * 10;
+        stageClearFlag.position = Vector3.up * 10;
         
         stageLevel = 0;
         
