@@ -146,8 +146,8 @@ public abstract class Character : MonoBehaviour
             {
                 foreach (var oB in overlapBox)
                 {
-                    oB.TryGetComponent<Collectible>(out Collectible collector);
-                    if (collector != null)
+                    oB.TryGetComponent<Collectible>(out Collectible collectible);
+                    if (collectible != null)
                     {
                         isMoving = true;
                         transform.DOMove(transform.position + dir, 0.5f).SetEase(Ease.Linear).OnComplete(() =>
