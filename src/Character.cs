@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Input = UnityEngine.Input;
 using Random = UnityEngine.Random;
 
 public abstract class Character : MonoBehaviour

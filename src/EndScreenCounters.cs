@@ -1,6 +1,4 @@
 using System.Diagnostics;
-using UnityEngine;
-using Debug = System.Diagnostics.Debug;
 
 public static class EndScreenCounters
 {

@@ -1,7 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Quaternion = UnityEngine.Quaternion;
-using Vector3 = UnityEngine.Vector3;
 
 public class MoveTile : ButtonEffect
 {

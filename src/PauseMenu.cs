@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.SceneManagement;
-using Debug = UnityEngine.Debug;
 
 public class PauseMenu : MonoBehaviour
 {

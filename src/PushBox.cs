@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 public class PushBox : MonoBehaviour
 {
