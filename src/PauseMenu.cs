@@ -55,7 +55,7 @@ public class PauseMenu : MonoBehaviour
         if (isPaused)
         {
             // Only the first active Stage found is reset.
-            if (FindObjectsOfType<Stage>() is Stage[] stages && stages != null && stages.Length != 0)
+            if (FindObjectsOfType<Stage>() is Stage[] stages && stages.Length != 0)
             {
                 foreach (var stage in stages)
                 {
